@@ -289,7 +289,6 @@ namespace English.ThemeBase
 							@",|\.", ds),
 						System.Globalization.NumberStyles.Any,
 						System.Threading.Thread.CurrentThread.CurrentCulture);
-			info.RusOneFile = root["RusOneFile"].InnerText.ToLower() == "on";
 			info.rus = root["RusSound"].InnerText;
 			info.videoForRus = root["VideoForRus"].InnerText.ToLower() == "on";
 			info.videoForSlow = root["VideoForSlow"].InnerText.ToLower() == "on";

@@ -140,6 +140,19 @@ namespace English.Types
 		}
 		public string descr="",name="";
 	};
+	public class ItemMode
+	{
+		public ItemMode(int mode,string descr)
+		{
+			this.mode=mode;this.descr=descr;
+		}
+		public override string ToString()
+		{
+			return descr;
+		}
+		public int mode=0;
+		public string descr="";
+	};
 	public class SelRecOld123
 	{
 		class Composition
