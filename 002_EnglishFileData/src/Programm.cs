@@ -84,9 +84,9 @@ namespace English.FileData
 				if (comp == "")
 					continue;
 
-				// A trial run with no cycle object; a true result means the line is rejected and
+				// A trial run with no cycle object; a false result means the line is rejected and
 				// returned as the error text.
-				if (!ProgrammAction.MakeAction(null, comp, out bError, this))
+				if (ProgrammAction.MakeAction(null, comp, out bError, this))
 					arr_srtings.Add(comp);
 				else 
 					return arr[i];
