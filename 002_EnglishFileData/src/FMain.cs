@@ -281,8 +281,15 @@ namespace English.FileData
 		{
 			try
 			{
-				
-				
+				string[] s = str.Split(new char[]{':'});
+				// Read back as written by GetSaveFile: name:size*100:bold:italic.
+				if(s.Length==4)
+				{
+					System.Drawing.FontStyle style = System.Drawing.FontStyle.Regular;
+					if(bool.Parse(s[2])) style |= System.Drawing.FontStyle.Bold;
+					if(bool.Parse(s[3])) style |= System.Drawing.FontStyle.Italic;
+					font = new System.Drawing.Font(s[0],int.Parse(s[1])/100f,style);
+				}
 			}
 			catch(Exception)
 			{

@@ -218,20 +218,12 @@ namespace English.FileData {
 		}
 
 		/// <summary>
-		/// Called after loading: if no selection line was read, all words 1 to max are selected
-		/// without checking the licence.
+		/// Called after loading: if no selection line was read, all words 1 to max are selected,
+		/// under the same licence rule as Set.
 		/// </summary>
 		public void End() {
 			if (arr==null) {
-				arr = new System.Collections.ArrayList();
-				Composition composition = new Composition("", 1, max);
-				while(composition.GetNext()) {
-					int i;
-					for (i = composition.min; i <= composition.max; i++) {
-						if (!arr.Contains(i))
-							arr.Add(i);
-					}
-				}
+				Set("");
 			}
 		}
 
