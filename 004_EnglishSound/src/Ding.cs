@@ -9,7 +9,7 @@ namespace English.Sound
 	{
 		public Ding( string dir ): base( "dkdjowiwuj" )
 		{
-			Open( dir + "\\ding.mp3", IntPtr.Zero );
+			Open( dir + "\\ding.wav", IntPtr.Zero );
 		}
 
 		protected override void Dispose( bool disposing )

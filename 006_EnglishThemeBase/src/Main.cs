@@ -223,8 +223,8 @@ namespace English.ThemeBase
 		private void CreateInfo()
 		{
 			info = new ThemeInfo();
-			info.name_dir = dir.Substring(dir.LastIndexOf("\\") + 1);
-			info.themes_dir = dir.Substring(0, dir.LastIndexOf("\\"));
+			info.name_dir = dir.Substring(dir.LastIndexOfAny(new char[] {'\\', '/'}) + 1);
+			info.themes_dir = dir.Substring(0, dir.LastIndexOfAny(new char[] {'\\', '/'}));
 			info.theme_dir = dir;
 		}
 
