@@ -44,7 +44,7 @@ namespace English.Tests
 	/// </summary>
 	class ThemeFiles
 	{
-		public string Name = "Demo", Version = "1.02", Key = "", RusSound = "OneFile";
+		public string Name = "Demo", Version = "1.02", Key = "", RusSound = "OneFile", Slow = "slow.mp3";
 		public int Free = 2;
 		public long SizeMp3 = -1;
 		public bool Ding = true;
@@ -62,7 +62,7 @@ namespace English.Tests
 			Directory.CreateDirectory(dir);
 			int len = Recs.Length * 500;
 			Wav(Path.Combine(dir, "english.mp3"), len);
-			Wav(Path.Combine(dir, "slow.mp3"), 2 * len);
+			Wav(Path.Combine(dir, Slow), 2 * len);
 			Wav(Path.Combine(dir, "russian.mp3"), len);
 			if (Ding)
 				Wav(Path.Combine(dir, "ding.wav"), 200);

@@ -159,6 +159,16 @@ namespace English.Tests
 		}
 
 		[Fact]
+		public void ASlowedTrackInWavPlays()
+		{
+			WithTheme(new ThemeFiles { Slow = "slow.wav" }, theme =>
+			{
+				Assert.True(theme.PlayFile(Audio.Slow, (BaseRecord)theme.GetRecords()[0], IntPtr.Zero, false, false));
+				theme.Stop();
+			});
+		}
+
+		[Fact]
 		public void PlayFileRunsThePhraseInRealTime()
 		{
 			WithTheme(new ThemeFiles(), theme =>

@@ -14,7 +14,7 @@ namespace English.Sound
 			this.koef = koef;
 			if( Main.info.slow )
 			{
-				Open( Main.dir + "\\slow.mp3", IntPtr.Zero );
+				Open( new string[]{ Main.dir + "\\slow.mp3", Main.dir + "\\slow.wav" }, IntPtr.Zero );
 			}
 		}
 
