@@ -286,15 +286,12 @@ static int command(char *s, char *ret, int len)
 
 int mciSendStringA(const char *cmd, char *ret, int len, void *hwnd)
 {
-	char buf[2048];
+	char buf[2048], reply[256] = "";
 	(void)hwnd;
-	if (ret && len > 0)
-		ret[0] = 0;
 	snprintf(buf, sizeof buf, "%s", cmd ? cmd : "");
-	char tmp[256];
-	int err = command(buf, ret && len > 0 ? ret : tmp, ret && len > 0 ? len : (int)sizeof tmp);
-	if (err && ret && len > 0)
-		ret[0] = 0;
+	int err = command(buf, reply, sizeof reply);
+	if (ret && len > 0)
+		snprintf(ret, len, "%s", err ? "" : reply);
 	return err;
 }
 
