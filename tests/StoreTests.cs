@@ -19,6 +19,7 @@ namespace English.Tests
 			fm.st.CycleMode = 3;
 			fm.st.CycleRnd = false;
 			fm.st.ThemeCurrent = "Demo";
+			fm.st.ThemesDir = @"C:\English\Themes";
 			fm.st.PopupFontColor = Color.FromArgb(255, 10, 20, 30);
 			FastKey key = new FastKey(FastKeys.COMMON_START);
 			key.ctrl = Keys.LControlKey;
@@ -29,10 +30,13 @@ namespace English.Tests
 			fm.font.font = new Font("DejaVu Sans", 12.5f, FontStyle.Bold);
 			fm.kn.Add("cat");
 			fm.ab.Add("mr", "mister", true);
+			fm.ab.Add("pm", "after noon: 12-24", false);
 			fm.ln.Add("went", "go", "2", true);
 			fm.si.StatAdd(new ArrayList { "dog", "fox" });
 			fm.si.StatAdd(new ArrayList { "dog" });
 			fm.si.RemoveToKnown(2);
+			string programm = "# 100% done: a mark\r\ninit{stat;\r\nmark m: ding;\r\ngoto init:m;}";
+			Assert.Equal("", fm.pr.CompileProgramm(programm, true));
 			fm.SaveFile();
 
 			FastKeys.htKeys.Clear();
@@ -40,6 +44,7 @@ namespace English.Tests
 			Assert.Equal(3, re.st.CycleMode);
 			Assert.False(re.st.CycleRnd);
 			Assert.Equal("Demo", re.st.ThemeCurrent);
+			Assert.Equal(@"C:\English\Themes", re.st.ThemesDir);
 			Assert.Equal(Color.FromArgb(255, 10, 20, 30).ToArgb(), re.st.PopupFontColor.ToArgb());
 			FastKey back = re.fk.Get(FastKeys.COMMON_START);
 			Assert.True(back.GetOn());
@@ -53,10 +58,12 @@ namespace English.Tests
 			Assert.True(re.kn.Contains("dog"));
 			Assert.Equal("mister", re.ab.Get("mr"));
 			Assert.True(re.ab.GetNotChange("mr"));
+			Assert.Equal("after noon: 12-24", re.ab.Get("pm"));
 			Assert.Equal("go", re.ln.Get("went", true).link);
 			Assert.True(re.ln.Get("went", true).own);
 			Assert.Equal(0, re.si.GetValue("dog"));
 			Assert.Equal(1, re.si.GetValue("fox"));
+			Assert.Equal(programm, re.pr.GetProgramm());
 			Assert.EndsWith("_words_" + CurrentVersion.pr_sversion + ".txt", Directory.GetFiles(Path.Combine(dir, "backup"))[0]);
 		}
 

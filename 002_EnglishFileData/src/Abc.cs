@@ -64,7 +64,7 @@ namespace English.FileData
 			foreach (DictionaryEntry de in htAbc)
 			{
 				// Saved as word:translation:flag, with 1 or 0 for not_change. A colon in the word
-				// or translation makes the line unreadable on load.
+				// makes the line read back wrong; one in the translation reads back.
 				list.Add(de.Key+":"+((WordAbc)de.Value).translate+":"+(((WordAbc)de.Value).not_change ? "1" : "0"));
 			}
 			return list;
@@ -75,11 +75,11 @@ namespace English.FileData
 			try 
 			{
 				string[] strarr = str.Split(new char[]{':'});
-				// Only lines with exactly three parts are accepted; anything else is silently
-				// dropped.
-				if (strarr.Length == 3)
+				// The word is the first part and the flag the last; the parts between are the
+				// translation, joined back with its colons. Shorter lines are dropped.
+				if (strarr.Length >= 3)
 				{
-					htAbc.AddReplace(strarr[0],new WordAbc(strarr[0],strarr[1],strarr[2]=="1"));
+					htAbc.AddReplace(strarr[0],new WordAbc(strarr[0],String.Join(":",strarr,1,strarr.Length-2),strarr[strarr.Length-1]=="1"));
 				}
 
 			}

@@ -217,9 +217,9 @@ namespace English.FileData
 		} // Step
 
 		public System.Collections.ArrayList GetSaveFile() {
-			// Newlines become ':' so the script fits on one line; any ':' in the script itself
-			// becomes a newline on load.
-			string cmdUserProgramm_prep = cmdUserProgramm.Replace("\r\n", ":");
+			// Newlines become ':' so the script fits on one line; the script's own '%' and ':' are
+			// written as %25 and %3A first, and AddOpenFile turns them back.
+			string cmdUserProgramm_prep = cmdUserProgramm.Replace("%", "%25").Replace(":", "%3A").Replace("\r\n", ":");
 			System.Collections.ArrayList arr = new System.Collections.ArrayList();
 
 			arr.Add(cmdUserProgramm_prep);
@@ -229,7 +229,7 @@ namespace English.FileData
 
 		public void AddOpenFile(string str) {
 			try {
-				string cmdUserProgramm_prep = str.Replace(":", "\r\n");
+				string cmdUserProgramm_prep = str.Replace(":", "\r\n").Replace("%3A", ":").Replace("%25", "%");
 				string res = CompileProgramm(cmdUserProgramm_prep, true);
 				if (res == "")
 					cmdUserProgramm = cmdUserProgramm_prep;

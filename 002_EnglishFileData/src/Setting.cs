@@ -762,8 +762,8 @@ namespace English.FileData
 			System.Collections.ArrayList arr = new System.Collections.ArrayList();
 
 			foreach(System.Collections.DictionaryEntry de in hash) {
-				// Written as key:value; a value holding ':' splits into more than two parts and is
-				// then skipped by AddOpenFile.
+				// Written as key:value; AddOpenFile splits at the first ':' only, so a value may
+				// hold ':'.
 				string s = de.Key.ToString()+":"+de.Value.ToString();
 				arr.Add(s);
 			}
@@ -777,7 +777,7 @@ namespace English.FileData
 		/// <param name="str">строка</param>
 		public void AddOpenFile(string str) {
 			try {
-				string[] dat=str.Split(':');
+				string[] dat=str.Split(new char[]{':'}, 2);
 				if (dat.Length==2) {
 					// The first entry for a name wins; later duplicates are ignored.
 					if (!hash.Contains(dat[0])) {
