@@ -120,6 +120,34 @@ namespace English.Tests
 	}
 
 	/// <summary>
+	/// Closes and counts the message boxes the code shows on the test's thread, whose modal loop
+	/// runs this timer too.
+	/// </summary>
+	class MessageBoxes : IDisposable
+	{
+		public int shown;
+		System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+
+		public MessageBoxes()
+		{
+			timer.Tick += (s, e) =>
+			{
+				foreach (System.Windows.Forms.Form f in new System.Collections.ArrayList(System.Windows.Forms.Application.OpenForms))
+				{
+					shown++;
+					f.Close();
+				}
+			};
+			timer.Start();
+		}
+
+		public void Dispose()
+		{
+			timer.Dispose();
+		}
+	}
+
+	/// <summary>
 	/// The cycle's caller: records each action and answers as the test sets it.
 	/// </summary>
 	class CycleLog : ICycleActions

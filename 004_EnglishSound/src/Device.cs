@@ -21,8 +21,7 @@ namespace English.Sound
 			Unknown,
 		}
 		/// <summary>
-		/// Stays non-empty after a successful Open, even after Close, so status queries still run
-		/// against the alias.
+		/// The last file given to Open, named in error messages; status queries go by the open flag.
 		/// </summary>
 		private string strFile = "";
 		private string deviceID = "";
@@ -115,8 +114,7 @@ namespace English.Sound
 
 		public int GetPosition()
 		{
-			// Checks the file name rather than the open flag, so it can query a closed alias.
-			if( strFile == "" )
+			if( !open )
 				return -1;
 			string sLength = SSendString( "status " + deviceID + " position" );
 			int length = int.Parse( sLength );
@@ -130,7 +128,7 @@ namespace English.Sound
 		/// </summary>
 		private Statuses GetStatus()
 		{
-			if( strFile == "" )
+			if( !open )
 				return Statuses.Stopping;
 			string sPlay = SSendString( "status " + deviceID + " mode" );
 			if( sPlay == "playing" )
@@ -171,15 +169,16 @@ namespace English.Sound
 			else
 			{
 				strFile = file;
-				SSendString( 
+				int err = mciSendString( 
 					"Open \"" + 
 					strFile + 
 					"\" Type " + SFindFormat( strFile ) + " Alias " + 
 					deviceID +
-					( wnd != IntPtr.Zero ? " parent " + wnd.ToString() + " style child" : "" )
-					);
-				open = true;
-				return true;
+					( wnd != IntPtr.Zero ? " parent " + wnd.ToString() + " style child" : "" ),
+					null, 0, IntPtr.Zero );
+				SGetError( err );
+				open = err == 0;
+				return open;
 			}			
 		}
 
@@ -309,9 +308,6 @@ namespace English.Sound
 			int err = mciSendString( str, sb, sb.Capacity, wnd );
 			if( err > 0 )
 			{
-				// Clears the alias on any error, so every later command on this instance goes out
-				// without an alias.
-				deviceID = "";
 				SGetError( err );
 			}
 			return sb.ToString();
