@@ -41,11 +41,17 @@ namespace English.ThemeBase
 
 			byte[] data = new byte[fi.Length*2];
 
-			int c = cs.Read(data, 0, data.Length);
+			int c;
+			try
+			{
+				c = cs.Read(data, 0, data.Length);
+			}
+			finally
+			{
+				str.Close();
+			}
 
 			string w = Encoding.UTF8.GetString(data, 0, c);
-
-			str.Close();
 
 			// Удаляем занчащие символы первой строки
 			//

@@ -390,7 +390,6 @@ namespace English.ThemeBase
 				ParseXmlKnown(root);
 				ArrayList recs = ParseXml(root);
 				if (recs == null) return info;
-				info.err = false;
 				CheckLic(root);
 
 				// Чтобы не парсить в описании массив records для получения
@@ -398,6 +397,7 @@ namespace English.ThemeBase
 				ftheme = new FTheme(dir, recs.Count, info.license, info.free);
 
 				info.words = GetWords();
+				info.err = false;
 
 				return info;
 			}
