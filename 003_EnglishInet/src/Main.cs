@@ -113,7 +113,7 @@ namespace English.Inet
 			{
 				webClient.DownloadFileAsync(new Uri(theme), fileName);
 			}
-			catch(Exception ex){}
+			catch(Exception ex){ handler2(webClient, new AsyncCompletedEventArgs(ex, false, null)); }
 		}
 	}
 }
