@@ -204,20 +204,20 @@ namespace English.Tests
 		[Fact]
 		public void AFailedCommandLeavesTheDeviceWorkingAndAClosedOneHasNoPosition()
 		{
-			string dir = new ThemeFiles().Write(TestDir.New());
-			Assert.False(English.ThemeBase.Main.Create(dir).GetInfo().err);
-			ITheme theme = English.Theme.Main.Create(dir, "Demo");
-			using (MessageBoxes boxes = new MessageBoxes())
+			WithTheme(new ThemeFiles(), theme =>
 			{
-				// Past the end of the track: MCI refuses, and the error is shown.
-				theme.Seek(Audio.Eng, 100);
-				Assert.Equal(1, boxes.shown);
-				Assert.True(theme.Seek(Audio.Eng, 10));
-				Assert.Equal(10, theme.GetPosition(Audio.Eng));
-				theme.Close();
-				Assert.Equal(-1, theme.GetPosition(Audio.Eng));
-				Assert.False(theme.IsPlay(Audio.Eng));
-			}
+				using (MessageBoxes boxes = new MessageBoxes())
+				{
+					// Past the end of the track: MCI refuses, and the error is shown.
+					theme.Seek(Audio.Eng, 100);
+					Assert.Equal(1, boxes.shown);
+					Assert.True(theme.Seek(Audio.Eng, 10));
+					Assert.Equal(10, theme.GetPosition(Audio.Eng));
+					theme.Close();
+					Assert.Equal(-1, theme.GetPosition(Audio.Eng));
+					Assert.False(theme.IsPlay(Audio.Eng));
+				}
+			});
 		}
 	}
 }
