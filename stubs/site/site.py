@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-"""Stand-in for the themes site English.Inet reads (url_themes in 003_EnglishInet/src/Main.cs).
+"""Stand-in for the themes site English.Inet reads (url_themes in EnglishInet/src/Main.cs).
 
 The program reaches it through its own proxy setting, SetProxy("127.0.0.1", port), so the
 address in the code stays. Every request is answered by its path, whatever its host, from a
