@@ -116,10 +116,10 @@ namespace English.Sound
 		{
 			if( !open )
 				return -1;
-			string sLength = SSendString( "status " + deviceID + " position" );
-			int length = int.Parse( sLength );
-			length /= 100;
-			return length;
+			string sPosition = SSendString( "status " + deviceID + " position" );
+			int position = int.Parse( sPosition );
+			position /= 100;
+			return position;
 		}
 
 		/// <summary>

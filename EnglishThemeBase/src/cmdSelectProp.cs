@@ -42,23 +42,23 @@ namespace English.ThemeBase
 		// Перегружаемый метод прочтения всех полей
 		protected override object ReadFields()
 		{
-			ArrayList _BaseRecord = new ArrayList();
+			ArrayList prop = new ArrayList();
 
-			_BaseRecord.Add(this.m_reader.GetString(m_reader.GetOrdinal(tblProps.NAME)));
-			_BaseRecord.Add(this.m_reader.GetString(m_reader.GetOrdinal(tblProps.VALUE)));
+			prop.Add(this.m_reader.GetString(m_reader.GetOrdinal(tblProps.NAME)));
+			prop.Add(this.m_reader.GetString(m_reader.GetOrdinal(tblProps.VALUE)));
 
-			return _BaseRecord;
+			return prop;
 			
 		}
 
 		public Hashtable GetInfo()
 		{
-			Hashtable h_ = new Hashtable();
+			Hashtable props = new Hashtable();
 			Execute();
-			ArrayList a_ = null;
-			while ((a_ = this.Read()) != null)
-				if (!h_.Contains((String)a_[0])) h_.Add((String)a_[0], (String)a_[1]);
-			return h_;
+			ArrayList prop = null;
+			while ((prop = this.Read()) != null)
+				if (!props.Contains((String)prop[0])) props.Add((String)prop[0], (String)prop[1]);
+			return props;
 		}
 
 		public static cmdSelectProp cmd = new cmdSelectProp();
