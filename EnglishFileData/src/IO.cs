@@ -77,7 +77,7 @@ namespace English.FileData
 				{
 					try
 					{
-						string line = (string)text[i];
+						string line = text[i];
 						string[] aline = line.Split(new char[]{':'});
 						// Only the first colon separates the handler name; the rest of the line is
 						// joined back with colons, so content may itself contain colons.

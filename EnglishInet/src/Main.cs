@@ -86,8 +86,7 @@ namespace English.Inet
 					wc.Proxy = proxy;
 				}
 				byte[] page = wc.DownloadData(url_themes+version+"/");
-				string content =System.Text.Encoding.Default.GetString(page);
-				return content;
+				return System.Text.Encoding.Default.GetString(page);
 			}
 			catch(Exception ex)
 			{

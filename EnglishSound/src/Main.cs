@@ -14,32 +14,27 @@ namespace English.Sound
 
 		public static IDing CreateDing( string dir )
 		{
-			IDing d = new Ding( dir );
-			return d;
+			return new Ding( dir );
 		}
 
 		public static ISound CreateSoundEng()
 		{
-			ISound snd = new SoundEng();
-			return snd;
+			return new SoundEng();
 		}
 
 		public static ISound CreateSoundSlow( double koef )
 		{
-			ISound snd = new SoundSlow( koef );
-			return snd;
+			return new SoundSlow( koef );
 		}
 
 		public static ISound CreateSoundRus()
 		{
-			ISound snd = new SoundRus();
-			return snd;
+			return new SoundRus();
 		}
 
 		public static IVideo CreateVideo()
 		{
-			IVideo vid = new Video();
-			return vid;
+			return new Video();
 		}
 	}
 }

@@ -13,8 +13,7 @@ namespace English.Theme
 		public static string ForSpelling(string str)
 		{    
 			str = str.ToLower();
-			string s = Regex.Replace(str, "[^a-zA-Z]", "", RegexOptions.None);
-			return s;
+			return Regex.Replace(str, "[^a-zA-Z]", "", RegexOptions.None);
 		}
 	}
 }

@@ -63,9 +63,7 @@ namespace English.ThemeBase
 			XmlDocument doc = new XmlDocument();
 			doc.XmlResolver = null;
 			doc.LoadXml(w);
-			XmlElement root = doc.DocumentElement;
-
-			return root;
+			return doc.DocumentElement;
 		}
 
 		// Можно ли объект записи использовать для спеллинга, по умолчанию - можно
@@ -75,7 +73,7 @@ namespace English.ThemeBase
 			if (Regex.IsMatch(rec.engText, @"\d+"))
 				return false;
 
-			foreach (DictionaryEntry entry in (Hashtable)rec.words)
+			foreach (DictionaryEntry entry in rec.words)
 			{
 				Word word = (Word)entry.Value;
 				if (exceptwords.Contains(word.word)) return false;

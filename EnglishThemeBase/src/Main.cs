@@ -336,7 +336,7 @@ namespace English.ThemeBase
 				// если мы выделяем слова только в выделенных предложениях и текущее не выделено
 				if (onlySelectedSent == true && GetSelRec().IsSelect(rec.countID) == false)
 					continue;
-				foreach (DictionaryEntry entry in (Hashtable)rec.words)
+				foreach (DictionaryEntry entry in rec.words)
 				{
 					Word word = (Word)entry.Value;
 					if (exceptwords.Contains(word.word)) continue;
@@ -468,7 +468,7 @@ namespace English.ThemeBase
 				int sel = ftheme.selRec.ValueAt(i);
 				BaseRecord rec = (BaseRecord)records[sel-1];
 				bool fl = false;
-				foreach (DictionaryEntry entry in (Hashtable)rec.words)
+				foreach (DictionaryEntry entry in rec.words)
 				{
 					if(words.Contains(entry.Key.ToString()))
 					{
@@ -490,16 +490,16 @@ namespace English.ThemeBase
 		public string GetAbc(string str)
 		{
 			if (
-					((Hashtable)abc).Contains(str)
-					) return (string)((Hashtable)abc)[str];
+					abc.Contains(str)
+					) return (string)abc[str];
 			return "";
 		}
 		// Получить слово-ссылку для слова
 		public WordLink GetWordLink(string str)
 		{
 			if (
-					((Hashtable)links).Contains(str)
-					) return (WordLink)((Hashtable)links)[str];
+					links.Contains(str)
+					) return (WordLink)links[str];
 			return null;
 		}
 	}

@@ -384,11 +384,10 @@ namespace English.FileData.Compile
 				throw ex;
 			}
 
-			catch (Exception ex)
+			catch (Exception)
 			{
 				// Any other failure, such as int.Parse on a non-number in CheckInt, is treated as
 				// an invalid command and returns false.
-				string cm = ex.Message;
 			}
 
 			return false;
