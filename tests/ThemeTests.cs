@@ -19,9 +19,12 @@ namespace English.Tests
 		static void WithTheme(ThemeFiles files, Action<ITheme> test)
 		{
 			string dir = files.Write(TestDir.New());
-			// Checked first: Create shows a message box for a theme that fails to load.
-			Assert.False(English.ThemeBase.Main.Create(dir).GetInfo().err);
-			ITheme theme = English.Theme.Main.Create(dir, files.Name);
+			// One store per folder: a second one's finalizer would write theme_conf.txt while the
+			// test does. Create shows a message box for a theme that fails to load.
+			ITheme theme;
+			using (new MessageBoxes())
+				theme = English.Theme.Main.Create(dir, files.Name);
+			Assert.NotNull(theme);
 			try
 			{
 				test(theme);
